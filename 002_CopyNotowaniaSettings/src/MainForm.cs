@@ -639,7 +639,7 @@ namespace CopyNotowaniaSettings
                             string deviceName = s.DeviceName.Replace("\\", "");
                             // The timestamp comes first and the device name keeps files from
                             // different monitors taken in the same second apart.
-                            string requestFile = string.Format("{0}{1}{2}", DateTime.Now.ToString("yyyy mmm dd HH mm ss"), deviceName, ".png");
+                            string requestFile = string.Format("{0}{1}{2}", DateTime.Now.ToString("yyyy MMM dd HH mm ss"), deviceName, ".png");
                             string path = Path.Combine(settingsDirectory, requestFile);
 
                             // confirmMsg is set after each successful save, so one saved monitor
@@ -662,7 +662,7 @@ namespace CopyNotowaniaSettings
                     {
                         g.CopyFromScreen(Screen.PrimaryScreen.Bounds.X, Screen.PrimaryScreen.Bounds.Y, 0, 0, Screen.PrimaryScreen.Bounds.Size, CopyPixelOperation.SourceCopy);
                         string deviceName = Screen.PrimaryScreen.DeviceName.Replace("\\", "");
-                        string requestFile = string.Format("{0}{1}{2}", DateTime.Now.ToString("yyyy mmm dd HH mm ss"), deviceName, ".png");
+                        string requestFile = string.Format("{0}{1}{2}", DateTime.Now.ToString("yyyy MMM dd HH mm ss"), deviceName, ".png");
                         string path = Path.Combine(settingsDirectory, requestFile);
 
                         using (Stream fileStream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.Write))
