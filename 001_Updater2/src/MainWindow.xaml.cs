@@ -8,8 +8,9 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using Updater2.Tasks;
+using BalloonIcon = H.NotifyIcon.Core.NotificationIcon;
 
 namespace Updater2
 {
@@ -72,6 +73,8 @@ namespace Updater2
 
             Title = string.Format("Aktualizacja dla programu \"{0}\"", UpdateSettings.Instance.ApplicationName);
             menuHeader.Header = Title;
+            // ikona w zasobniku musi powstac takze wtedy, gdy okno nigdy nie zostanie pokazane (tryb ukryty)
+            notifyIcon.ForceCreate(false);
 
 			if (UpdateSettings.Instance.HiddenMode)
 				this.Visibility = Visibility.Hidden;
@@ -147,7 +150,7 @@ namespace Updater2
 
 		private long VersionAsOneNumber(int[] version)
 		{
-			return version[3] + version[2] * 1000 + version[1] * 1000000 + version[0] * 1000000000;
+			return version[3] + version[2] * 1000 + version[1] * 1000000 + version[0] * 1000000000L;
 		}
 
 		private bool IsCurrentVersionOlder(int[] avaliableVersion)
@@ -181,7 +184,7 @@ namespace Updater2
                 try
                 {
 				    notifyIcon.Visibility = Visibility.Visible;
-				    notifyIcon.ShowBalloonTip(Title, tip, icon);
+				    notifyIcon.ShowNotification(Title, tip, icon);
                 }
                 catch (Exception)
                 {
@@ -585,6 +588,14 @@ namespace Updater2
 				notifyIcon.ToolTipText = newInfo;
 			}));
 		}
+
+		private void contextMenu_Opened(object sender, RoutedEventArgs e) { menuInstall.IsEnabled = IsUpdateAvaliable; }
+
+		private void menuInstall_Click(object sender, RoutedEventArgs e) { RunInstaller(); }
+
+		private void menuClose_Click(object sender, RoutedEventArgs e) { CloseUpdater(); }
+
+		private void notifyIcon_TrayMouseDoubleClick(object sender, RoutedEventArgs e) { ShowWindow(); }
 
 		public void OnStartedNewInstance()
 		{
