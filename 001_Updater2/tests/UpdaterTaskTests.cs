@@ -77,18 +77,17 @@ namespace Updater2.Tests
 		}
 
 		[Fact]
-		public void CloseUpdatedProgramProcess_EndsRunningProgram()
+		public void CloseUpdatedProgramProcess_EndsEveryRunningInstance()
 		{
 			var program = Path.Combine(s_folder, "upd" + s_port);
 			File.Copy("/bin/sleep", program, true);
 			Process.Start("chmod", "+x " + program).WaitForExit();
-			using (var process = Process.Start(program, "60"))
-			{
-				Run<CloseUpdatedProgramProcessTask>();
+			var processes = Enumerable.Range(0, 3).Select(i => Process.Start(program, "60")).ToArray();
 
-				Assert.True(m_generator.Succeeded);
-				Assert.True(process.WaitForExit(5000));
-			}
+			Run<CloseUpdatedProgramProcessTask>();
+
+			Assert.True(m_generator.Succeeded);
+			Assert.All(processes, process => Assert.True(process.WaitForExit(5000)));
 		}
 
 		[Fact]

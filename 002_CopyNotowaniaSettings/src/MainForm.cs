@@ -286,6 +286,12 @@ namespace CopyNotowaniaSettings
             m_prepareSettingsFiles.Enabled = true;
             m_deleteFilesAndFolders.Enabled = true;
             m_prepareSettingsFiles.Text = "Kopiuj pliki ustawień";
+            // A failure outside ZipFiles' own try block, such as a case folder that cannot be
+            // created, is shown here.
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+            }
         }
 
         /// <summary>
@@ -493,6 +499,11 @@ namespace CopyNotowaniaSettings
             m_prepareSettingsFiles.Enabled = true;
             m_deleteFilesAndFolders.Enabled = true;
             m_deleteFilesAndFolders.Text = "Usuń";
+            // A deletion that throws stops the ones after it; the user is told why.
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+            }
         }
 
         /// <summary>

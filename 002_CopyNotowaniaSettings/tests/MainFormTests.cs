@@ -98,6 +98,13 @@ namespace CopyNotowaniaSettings.Tests
             string caseFolder = Path.Combine(m_dir, "cases", "123");
             Assert.Contains("settings.xml", ZipFile.Read(Path.Combine(caseFolder, "cyletraTornera4.zip")).EntryFileNames);
             Assert.Contains("cache.dat", ZipFile.Read(Path.Combine(caseFolder, "Tornera OnLine.zip")).EntryFileNames);
+
+            // Folder, którego nie da się utworzyć (w jego miejscu jest plik): użytkownik dostaje komunikat.
+            bool told = false;
+            Get<TextBox>("m_chosenFolderCtrl").Text = Path.Combine(caseFolder, "cyletraTornera4.zip");
+            AnswerDialogs(f => { told = true; f.Close(); });
+            copy.PerformClick();
+            WaitFor(() => copy.Text == "Kopiuj pliki ustawień" && told);
         }
 
         [Fact]

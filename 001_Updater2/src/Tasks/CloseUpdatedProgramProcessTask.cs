@@ -21,6 +21,12 @@ namespace Updater2.Tasks
             CloseN4(false);
             CloseN4(true);
 
+            if (!IsProcessClosed(UpdateSettings.Instance.ApplicationProcessFile.Replace(".exe", ""), 5))
+            {
+                OnFailed(ErrorCode.Unknown);
+                return;
+            }
+
             Log("Program \"{0}\" jest nieuruchomiony.", UpdateSettings.Instance.ApplicationName);
             Thread.Sleep(500);
             OnSuccess();
@@ -38,12 +44,14 @@ namespace Updater2.Tasks
                     if (a_byKill)
                     {
                         if (!IsProcessClosed(l_processFile, 15))
-                            l_processList[0].Kill();
+                            foreach (Process l_process in System.Diagnostics.Process.GetProcessesByName(l_processFile))
+                                l_process.Kill();
                     }
                     else
                     {
-                        if (l_processList[0].CloseMainWindow())
-                            l_processList[0].Close();
+                        foreach (Process l_process in l_processList)
+                            if (l_process.CloseMainWindow())
+                                l_process.Close();
                     }
                 }
             }
